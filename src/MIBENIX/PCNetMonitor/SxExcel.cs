@@ -278,6 +278,8 @@ namespace MIBENIX.PCNetMonitor
         // Shutdown Excel
         public void Stop()
         {
+            // The message of the failure that led here stays for GetError.
+            string strError = errMsg;
             try
             {
                 // Quits without saving and without prompts. Any exception, including a null
@@ -294,6 +296,7 @@ namespace MIBENIX.PCNetMonitor
                 // dialog is going to impede the
                 // process for nothing
             }
+            errMsg = strError;
         }
 
         // Show Excel

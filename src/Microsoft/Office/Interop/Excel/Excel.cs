@@ -98,7 +98,7 @@ namespace Microsoft.Office.Interop.Excel {
         [DispId(1075)]
         [LCIDConversion(5)]
         [return: MarshalAs(UnmanagedType.Struct)]
-        object GetOpenFilename([In, Optional, MarshalAs(UnmanagedType.Struct)] object FileFilter, [In, Optional, MarshalAs(UnmanagedType.Struct)] object FilterIndex, [In, Optional, MarshalAs(UnmanagedType.Struct)] object Title, [In, Optional, MarshalAs(UnmanagedType.Struct)] object ButtonText, [In, Optional, MarshalAs(UnmanagedType.Struct)] object MultiSelect);
+        dynamic GetOpenFilename([In, Optional, MarshalAs(UnmanagedType.Struct)] object FileFilter, [In, Optional, MarshalAs(UnmanagedType.Struct)] object FilterIndex, [In, Optional, MarshalAs(UnmanagedType.Struct)] object Title, [In, Optional, MarshalAs(UnmanagedType.Struct)] object ButtonText, [In, Optional, MarshalAs(UnmanagedType.Struct)] object MultiSelect);
 
         /// <summary>
         /// Same return rule as GetOpenFilename. It only picks a name and saves nothing.
@@ -106,7 +106,7 @@ namespace Microsoft.Office.Interop.Excel {
         [DispId(1076)]
         [LCIDConversion(5)]
         [return: MarshalAs(UnmanagedType.Struct)]
-        object GetSaveAsFilename([In, Optional, MarshalAs(UnmanagedType.Struct)] object InitialFilename, [In, Optional, MarshalAs(UnmanagedType.Struct)] object FileFilter, [In, Optional, MarshalAs(UnmanagedType.Struct)] object FilterIndex, [In, Optional, MarshalAs(UnmanagedType.Struct)] object Title, [In, Optional, MarshalAs(UnmanagedType.Struct)] object ButtonText);
+        dynamic GetSaveAsFilename([In, Optional, MarshalAs(UnmanagedType.Struct)] object InitialFilename, [In, Optional, MarshalAs(UnmanagedType.Struct)] object FileFilter, [In, Optional, MarshalAs(UnmanagedType.Struct)] object FilterIndex, [In, Optional, MarshalAs(UnmanagedType.Struct)] object Title, [In, Optional, MarshalAs(UnmanagedType.Struct)] object ButtonText);
 
         [DispId(302)]
         void Quit();
@@ -118,5 +118,49 @@ namespace Microsoft.Office.Interop.Excel {
         string Version { [DispId(392)] [LCIDConversion(0)] [return: MarshalAs(UnmanagedType.BStr)] get; }
 
         bool Visible { [DispId(558)] [LCIDConversion(0)] get; [DispId(558)] [LCIDConversion(0)] [param: In] set; }
+    }
+
+    /// <summary>
+    /// The coclass interface that 'new Application()' creates. CoClass names the class built.
+    /// </summary>
+    [TypeIdentifier()]
+    [ComImport()]
+    [Guid("000208D5-0000-0000-C000-000000000046")]
+    [CoClass(typeof(ApplicationClass))]
+    public interface Application : _Application {
+    }
+
+    [TypeIdentifier()]
+    [ComImport()]
+    [Guid("000208DA-0000-0000-C000-000000000046")]
+    public interface Workbook {
+
+        Sheets Worksheets { [DispId(494)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        Microsoft.Vbe.Interop.VBProject VBProject { [DispId(1778)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+    }
+
+    /// <summary>
+    /// The default member returns a VARIANT holding the sheet, so it comes to C# as dynamic.
+    /// </summary>
+    [TypeIdentifier()]
+    [ComImport()]
+    [Guid("000208D7-0000-0000-C000-000000000046")]
+    public interface Sheets : System.Collections.IEnumerable {
+
+        [IndexerName("_Default")]
+        dynamic this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [DispId(0)] [return: MarshalAs(UnmanagedType.Struct)] get; }
+    }
+
+    [TypeIdentifier()]
+    [ComImport()]
+    [Guid("000208D8-0000-0000-C000-000000000046")]
+    public interface Worksheet {
+    }
+
+    [TypeIdentifierAttribute("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlWBATemplate")]
+    public enum XlWBATemplate {
+
+        xlWBATWorksheet = -4167,
     }
 }

@@ -1,0 +1,136 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using MIBENIX.PCNetMonitor;
+using Xunit;
+
+namespace PCNetMonitor.Tests
+{
+    public class MainFormTests : IDisposable
+    {
+        private readonly string m_dir = Path.Combine(Path.GetTempPath(), "pcnm-" + Guid.NewGuid().ToString("N"));
+        private readonly MainForm1 m_form;
+
+        public MainFormTests()
+        {
+            Directory.CreateDirectory(m_dir);
+            MIBENIX.PCNetMonitor.Properties.Settings.Default.LogDirectory = m_dir;
+            m_form = new MainForm1(new string[0]);
+            m_form.Show();
+        }
+
+        public void Dispose()
+        {
+            m_form.Close();
+            m_form.Dispose();
+            MIBENIX.PCNetMonitor.Properties.Settings.Default.LogDirectory = "null";
+            Directory.Delete(m_dir, true);
+        }
+
+        private string Output
+        {
+            get { return Ui.Get<TextBox>(m_form, "ctrl_txt_output").Text; }
+        }
+
+        private string[] LogLines()
+        {
+            return File.ReadAllLines(Directory.GetFiles(m_dir, "PCNetMonitor_*.log").Single());
+        }
+
+        [Fact]
+        public void Start_RecordsHeaderAndASampleEachSecondIntoTheLogFolder()
+        {
+            Ui.Click(m_form, "ctrl_btn_start");
+            Ui.Pump(2600);
+            Ui.Click(m_form, "ctrl_btn_stop");
+
+            string[] lines = LogLines();
+            Assert.StartsWith("Address: " + m_form.m_localhostIPaddress + "|Host: ", lines[0]);
+            Assert.Contains("|OS: Win10 (", lines[0]);
+            Assert.StartsWith("Host Time: ", lines[1]);
+            Assert.Equal("Time|CPU %|Memory %|Pages/sec|Disk C: %|Threads|Packets/sec|KB/sec|Connections", lines[2]);
+            Assert.InRange(lines.Length - 3, 2, 3);
+            foreach (string sample in lines.Skip(3))
+            {
+                string[] values = sample.Split('|');
+                Assert.Equal(9, values.Length);
+                Assert.InRange(double.Parse(values[1], System.Globalization.CultureInfo.InvariantCulture), 0.0, 100.0);
+            }
+            Assert.Contains("Recording stopped", Output);
+        }
+
+        [Fact]
+        public void Pause_WritesTheCommentAndStopsUntilResume()
+        {
+            Ui.Click(m_form, "ctrl_btn_start");
+            using (Ui ui = new Ui(dialog =>
+            {
+                Ui.Get<TextBox>(dialog, "ctrl_txt_logFileComment").Text = "network test";
+                Ui.Click(dialog, "ctrl_btn_ok");
+            }))
+            {
+                Ui.Click(m_form, "ctrl_btn_pause");
+            }
+            Assert.Equal("Resume", Ui.Get<Button>(m_form, "ctrl_btn_pause").Text);
+            Assert.False(Ui.Get<Timer>(m_form, "timer1").Enabled);
+
+            Ui.Click(m_form, "ctrl_btn_pause");
+            Assert.True(Ui.Get<Timer>(m_form, "timer1").Enabled);
+            Ui.Click(m_form, "ctrl_btn_stop");
+
+            string[] lines = LogLines();
+            Assert.StartsWith("Paused at ", lines[3]);
+            Assert.Equal("   network test", lines[4]);
+        }
+
+        [Fact]
+        public void Plot_OpensTheLogInExcelAndRunsMakeAllPlots()
+        {
+            Ui.Click(m_form, "ctrl_btn_start");
+            Ui.Pump(1500);
+            StringWriter console = new StringWriter();
+            TextWriter stdout = Console.Out;
+            Console.SetOut(console);
+            try
+            {
+                Ui.Click(m_form, "ctrl_btn_plot");
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+            }
+
+            Assert.DoesNotContain("ERROR", Output);
+            Assert.Matches(@"OpenText .*PCNetMonitor_.*\.log: [2-9] rows x 9 columns", console.ToString());
+            Assert.Contains("Run MakeAllPlots with 0 argument(s)", console.ToString());
+        }
+
+        [Fact]
+        public void Plot_WithNothingRecorded_SaysSo()
+        {
+            Ui.Click(m_form, "ctrl_btn_plot");
+
+            Assert.Contains("ERROR: Nothing has been recorded yet", Output);
+        }
+
+        [Fact]
+        public void Start_WithAMissingLogFolder_RecordsInTheCurrentDirectory()
+        {
+            MIBENIX.PCNetMonitor.Properties.Settings.Default.LogDirectory = Path.Combine(m_dir, "gone");
+            string cwd = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(m_dir);
+            try
+            {
+                Ui.Click(m_form, "ctrl_btn_start");
+                Ui.Click(m_form, "ctrl_btn_stop");
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(cwd);
+            }
+
+            Assert.Equal(3, LogLines().Length);
+        }
+    }
+}
