@@ -25,23 +25,7 @@ namespace Microsoft.Office.Interop.Excel
         /// </summary>
         public Workbook this[object Index]
         {
-            get
-            {
-                WorkbookClass workbook = null;
-                if (Index is int && (int)Index >= 1 && (int)Index <= m_workbooks.Count)
-                {
-                    workbook = m_workbooks[(int)Index - 1];
-                }
-                else if (Index is string)
-                {
-                    workbook = m_workbooks.Find(w => string.Equals(w.Name, (string)Index, StringComparison.OrdinalIgnoreCase));
-                }
-                if (workbook == null)
-                {
-                    throw new COMException("Subscript out of range", unchecked((int)0x8002000B));
-                }
-                return workbook;
-            }
+            get { return ItemOf(m_workbooks, Index, w => w.Name); }
         }
 
         public Workbook Open(string Filename, object UpdateLinks, object ReadOnly, object Format, object Password, object WriteResPassword, object IgnoreReadOnlyRecommended, object Origin, object Delimiter, object Editable, object Notify, object Converter, object AddToMru, object Local, object CorruptLoad)
@@ -98,6 +82,21 @@ namespace Microsoft.Office.Interop.Excel
         {
             m_workbooks.Add(workbook);
             return workbook;
+        }
+
+        // An item of a collection by its 1-based number or by its name.
+        internal static T ItemOf<T>(List<T> items, object Index, Func<T, string> name) where T : class
+        {
+            if (Index is int && (int)Index >= 1 && (int)Index <= items.Count)
+            {
+                return items[(int)Index - 1];
+            }
+            T item = Index is string ? items.Find(i => string.Equals(name(i), (string)Index, StringComparison.OrdinalIgnoreCase)) : null;
+            if (item == null)
+            {
+                throw new COMException("Subscript out of range", unchecked((int)0x8002000B));
+            }
+            return item;
         }
 
         private static string FindFile(string Filename)
@@ -196,23 +195,7 @@ namespace Microsoft.Office.Interop.Excel
 
         public dynamic this[object Index]
         {
-            get
-            {
-                WorksheetClass sheet = null;
-                if (Index is int && (int)Index >= 1 && (int)Index <= m_sheets.Count)
-                {
-                    sheet = m_sheets[(int)Index - 1];
-                }
-                else if (Index is string)
-                {
-                    sheet = m_sheets.Find(s => string.Equals(s.Name, (string)Index, StringComparison.OrdinalIgnoreCase));
-                }
-                if (sheet == null)
-                {
-                    throw new COMException("Subscript out of range", unchecked((int)0x8002000B));
-                }
-                return sheet;
-            }
+            get { return WorkbooksClass.ItemOf(m_sheets, Index, s => s.Name); }
         }
 
         public IEnumerator GetEnumerator()

@@ -25,7 +25,10 @@ namespace PCNetMonitor.Tests
             m_form.Close();
             m_form.Dispose();
             MIBENIX.PCNetMonitor.Properties.Settings.Default.LogDirectory = "null";
+            MIBENIX.PCNetMonitor.Properties.Settings.Default.Save();
             Directory.Delete(m_dir, true);
+            // CPUInfo names it LogFilePath + "\\NetworkInfo.log".
+            File.Delete(m_dir + "\\NetworkInfo.log");
         }
 
         private string Output
@@ -131,6 +134,28 @@ namespace PCNetMonitor.Tests
             }
 
             Assert.Equal(3, LogLines().Length);
+        }
+
+        [Fact]
+        public void LogFolder_KeepsTheChosenFolder()
+        {
+            MIBENIX.PCNetMonitor.Properties.Settings.Default.LogDirectory = "null";
+            string cwd = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(m_dir);
+            try
+            {
+                using (Ui ui = new Ui(dialog => dialog.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick()))
+                {
+                    Ui.Click(m_form, "ctrl_btn_logFolder");
+                }
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(cwd);
+            }
+
+            MIBENIX.PCNetMonitor.Properties.Settings.Default.Reload();
+            Assert.Equal(m_dir, MIBENIX.PCNetMonitor.Properties.Settings.Default.LogDirectory);
         }
     }
 }

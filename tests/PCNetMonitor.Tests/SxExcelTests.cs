@@ -96,5 +96,21 @@ namespace PCNetMonitor.Tests
             Assert.Equal("Book1", File.ReadAllText(Path.Combine(m_dir, "AutoSave.xls")).Trim());
             Assert.False(m_excel.IsRunning);
         }
+
+        [Fact]
+        public void Start_OpensTheDataFile_OrTheFileChosenInExcelsDialog()
+        {
+            m_excel.DataFile = Path.Combine(m_dir, "book.xls");
+            File.WriteAllText(m_excel.DataFile, "");
+            Assert.True(m_excel.Start(SxExcel.ExcelStartOptions.FileOpen));
+            Assert.Contains("Open " + m_excel.DataFile, m_console.ToString());
+
+            using (Ui ui = new Ui())
+            {
+                // A cancelled dialog gives False, which the file name cannot take.
+                Assert.False(m_excel.Start(SxExcel.ExcelStartOptions.FileOpenDialog));
+                Assert.Contains("Cannot implicitly convert type 'bool' to 'string'", m_excel.GetError());
+            }
+        }
     }
 }
