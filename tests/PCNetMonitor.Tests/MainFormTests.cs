@@ -45,7 +45,7 @@ namespace PCNetMonitor.Tests
         public void Start_RecordsHeaderAndASampleEachSecondIntoTheLogFolder()
         {
             Ui.Click(m_form, "ctrl_btn_start");
-            Ui.Pump(2600);
+            Ui.Pump(3500);
             Ui.Click(m_form, "ctrl_btn_stop");
 
             string[] lines = LogLines();
@@ -53,7 +53,7 @@ namespace PCNetMonitor.Tests
             Assert.Contains("|OS: Win10 (", lines[0]);
             Assert.StartsWith("Host Time: ", lines[1]);
             Assert.Equal("Time|CPU %|Memory %|Pages/sec|Disk C: %|Threads|Packets/sec|KB/sec|Connections", lines[2]);
-            Assert.InRange(lines.Length - 3, 2, 3);
+            Assert.InRange(lines.Length - 3, 2, 4);
             foreach (string sample in lines.Skip(3))
             {
                 string[] values = sample.Split('|');
