@@ -90,23 +90,29 @@ namespace PCNetMonitor.Tests
         [Fact]
         public void Plot_OpensTheLogInExcelAndRunsMakeAllPlots()
         {
-            Ui.Click(m_form, "ctrl_btn_start");
-            Ui.Pump(1500);
-            StringWriter console = new StringWriter();
-            TextWriter stdout = Console.Out;
-            Console.SetOut(console);
-            try
+            // The second Plot, after another recording, finds Excel still running from the first.
+            for (int i = 0; i < 2; i++)
             {
-                Ui.Click(m_form, "ctrl_btn_plot");
-            }
-            finally
-            {
-                Console.SetOut(stdout);
-            }
+                Ui.Click(m_form, "ctrl_btn_start");
+                Ui.Pump(1500);
+                Ui.Click(m_form, "ctrl_btn_stop");
+                string strLog = Ui.Get<string>(m_form, "m_logFile");
+                StringWriter console = new StringWriter();
+                TextWriter stdout = Console.Out;
+                Console.SetOut(console);
+                try
+                {
+                    Ui.Click(m_form, "ctrl_btn_plot");
+                }
+                finally
+                {
+                    Console.SetOut(stdout);
+                }
 
-            Assert.DoesNotContain("ERROR", Output);
-            Assert.Matches(@"OpenText .*PCNetMonitor_.*\.log: [2-9] rows x 9 columns", console.ToString());
-            Assert.Contains("Run MakeAllPlots with 0 argument(s)", console.ToString());
+                Assert.DoesNotContain("ERROR", Output);
+                Assert.Matches("OpenText " + System.Text.RegularExpressions.Regex.Escape(strLog) + ": [2-9] rows x 9 columns", console.ToString());
+                Assert.Contains("Run MakeAllPlots with 0 argument(s)", console.ToString());
+            }
         }
 
         [Fact]

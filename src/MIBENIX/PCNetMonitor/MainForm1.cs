@@ -244,6 +244,11 @@ namespace MIBENIX.PCNetMonitor
             {
                 m_sxExcel = new SxExcel();
             }
+            // Start stops a running Excel and that clears DataFile, so the last Plot's Excel goes first.
+            if (m_sxExcel.IsRunning)
+            {
+                m_sxExcel.Stop();
+            }
             m_sxExcel.DataFile = m_logFile;
             if (!m_sxExcel.Start(SxExcel.ExcelStartOptions.PerfLog) ||
                 !m_sxExcel.VbaLoadModule(Properties.Resources.MakeAllPlots, "MakeAllPlots", true))
