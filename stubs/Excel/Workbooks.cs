@@ -177,6 +177,23 @@ namespace Microsoft.Office.Interop.Excel
         {
             get { return this.Project; }
         }
+
+        /// <summary>
+        /// Writes the cells of each sheet, a line a row with its cells split by tabs, as Excel saves
+        /// a workbook opened from text. A relative name is taken from the current directory.
+        /// </summary>
+        public void SaveCopyAs(object Filename)
+        {
+            string strFile = Path.GetFullPath((string)Filename);
+            using (StreamWriter writer = new StreamWriter(strFile))
+            {
+                foreach (WorksheetClass sheet in this.Sheets)
+                {
+                    sheet.Rows.ForEach(r => writer.WriteLine(string.Join("\t", r)));
+                }
+            }
+            Console.WriteLine("Excel stand-in: SaveCopyAs {0}", strFile);
+        }
     }
 
     public class SheetsClass : Sheets

@@ -10,7 +10,9 @@ namespace System.Management
     /// <summary>
     /// A connection to the namespace \\address\root\cimv2. The host answers only for this
     /// machine's own addresses, and takes the account given by WMI_STANDIN_USER and
-    /// WMI_STANDIN_PASSWORD, or the current user when no user name is given.
+    /// WMI_STANDIN_PASSWORD, or the current user when no user name is given. With
+    /// WMI_STANDIN_DOMAIN that account is of the domain, which the authority must name as
+    /// ntlmdomain:DOMAIN.
     /// </summary>
     public class ManagementScope
     {
@@ -36,9 +38,12 @@ namespace System.Management
             {
                 string strUser = Environment.GetEnvironmentVariable("WMI_STANDIN_USER");
                 string strPassword = Environment.GetEnvironmentVariable("WMI_STANDIN_PASSWORD");
+                string strDomain = Environment.GetEnvironmentVariable("WMI_STANDIN_DOMAIN");
+                string strAuthority = string.IsNullOrEmpty(strDomain) ? string.Empty : "ntlmdomain:" + strDomain;
                 if (string.IsNullOrEmpty(strUser) ||
                     !string.Equals(this.m_options.Username, strUser, StringComparison.OrdinalIgnoreCase) ||
-                    this.m_options.Password != (strPassword ?? string.Empty))
+                    this.m_options.Password != (strPassword ?? string.Empty) ||
+                    !string.Equals(this.m_options.Authority ?? string.Empty, strAuthority, StringComparison.OrdinalIgnoreCase))
                 {
                     throw new UnauthorizedAccessException("Access is denied. (Exception from HRESULT: 0x80070005 (E_ACCESSDENIED))");
                 }

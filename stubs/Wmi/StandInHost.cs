@@ -1,6 +1,7 @@
 // Stand-in for the WMI service of the monitored Windows computer (System.Management): it serves
 // this machine's own figures, read from /proc and the system when asked, in the classes and
-// types that a Windows host gives. WMI_STANDIN_OSVERSION sets the Windows version it reports.
+// types that a Windows host gives. WMI_STANDIN_OSVERSION sets the Windows version it reports,
+// WMI_STANDIN_ADDRESSWIDTH (64 or 32) whether that Windows is 64-bit or 32-bit.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -53,8 +54,8 @@ namespace System.Management
                         string[] counts = Fields(parts[1]);
                         ulong packets = ulong.Parse(counts[1]) + ulong.Parse(counts[9]);
                         interfaces.Add(Row("Name", parts[0].Trim(),
-                            // a 32-bit process reads the packet count as UInt32
-                            "PacketsPersec", IntPtr.Size == 8 ? (object)packets : (object)unchecked((uint)packets),
+                            // a 32-bit host gives the packet count as UInt32
+                            "PacketsPersec", AddressWidth() == 64 ? (object)packets : (object)unchecked((uint)packets),
                             "BytesTotalPersec", ulong.Parse(counts[0]) + ulong.Parse(counts[8]),
                             "TimeStamp_PerfTime", (ulong)Stopwatch.GetTimestamp(),
                             "Frequency_PerfTime", (ulong)Stopwatch.Frequency));
@@ -65,6 +66,9 @@ namespace System.Management
                     string[] names = Fields(ReadLine("/proc/net/snmp", "Tcp:"));
                     string[] values = Fields(File.ReadAllLines("/proc/net/snmp").Where(l => l.StartsWith("Tcp:")).ElementAt(1));
                     return One(Row("ConnectionsEstablished", uint.Parse(values[Array.IndexOf(names, "CurrEstab")])));
+
+                case "win32_processor":
+                    return One(Row("AddressWidth", AddressWidth()));
 
                 case "win32_computersystem":
                     return One(Row("Caption", Dns.GetHostName(),
@@ -122,6 +126,13 @@ namespace System.Management
                     "Status", null, "StatusInfo", null));
             }
             return rows;
+        }
+
+        // 64 on a 64-bit Windows, 32 on a 32-bit one
+        private static ushort AddressWidth()
+        {
+            string strWidth = Environment.GetEnvironmentVariable("WMI_STANDIN_ADDRESSWIDTH");
+            return strWidth != null ? ushort.Parse(strWidth) : (ushort)(Environment.Is64BitOperatingSystem ? 64 : 32);
         }
 
         // yyyyMMddHHmmss.ffffff+UUU, UUU the minutes from UTC

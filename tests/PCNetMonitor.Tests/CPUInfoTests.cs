@@ -24,6 +24,7 @@ namespace PCNetMonitor.Tests
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("WMI_STANDIN_OSVERSION", null);
+            Environment.SetEnvironmentVariable("WMI_STANDIN_ADDRESSWIDTH", null);
             m_form.Dispose();
             Directory.Delete(m_dir, true);
         }
@@ -38,8 +39,7 @@ namespace PCNetMonitor.Tests
         {
             CPUInfo cpu = Remote("127.0.0.2", "s3cret");
 
-            // Connect never sets m_GoodRtu, so a full connection sums to -100.
-            Assert.Equal(-100, cpu.Connect(false, true));
+            Assert.Equal(1, cpu.Connect(false, true));
             string output = Ui.Get<TextBox>(m_form, "ctrl_txt_output").Text;
             Assert.Contains("CPU - Connection Success", output);
             Assert.Contains("Name --------> " + System.Net.Dns.GetHostName(), output);
@@ -58,6 +58,43 @@ namespace PCNetMonitor.Tests
             Assert.True(cpu.GetNetKBps() >= 0.0);
             cpu.GetNetCons();
             Assert.InRange(cpu.GetUptime().TotalSeconds, 1.0, 1e8);
+        }
+
+        [Fact]
+        public void Connect_ToA32BitHost_ReadsItsCountersAs32Bit()
+        {
+            Environment.SetEnvironmentVariable("WMI_STANDIN_ADDRESSWIDTH", "32");
+            CPUInfo cpu = Remote("127.0.0.2", "s3cret");
+
+            using (Ui ui = new Ui())
+            {
+                Assert.Equal(1, cpu.Connect(false, true));
+                Assert.Empty(ui.Dialogs);
+            }
+            File.Delete(cpu.m_netlogPath);
+            Assert.False(cpu.Is64bit);
+            Assert.True(cpu.GetNetPackets() >= 0.0);
+        }
+
+        [Fact]
+        public void GetUptime_OfAHostAheadOfUtc_IsTheTimeSinceItsBoot()
+        {
+            string strTz = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                CPUInfo cpu = Remote("127.0.0.2", "s3cret");
+                Assert.Equal(1, cpu.Connect(false, false));
+
+                double dUptime = double.Parse(File.ReadAllText("/proc/uptime").Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture);
+                Assert.InRange(cpu.GetUptime().TotalSeconds, dUptime - 5.0, dUptime + 5.0);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", strTz);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
 
         [Theory]

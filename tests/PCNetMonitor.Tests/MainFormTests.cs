@@ -116,6 +116,44 @@ namespace PCNetMonitor.Tests
         }
 
         [Fact]
+        public void Start_WithADomainAccountThatVerifies_ConnectsToTheRemoteComputer()
+        {
+            Environment.SetEnvironmentVariable("WMI_STANDIN_USER", "Administrator");
+            Environment.SetEnvironmentVariable("WMI_STANDIN_PASSWORD", "s3cret");
+            Environment.SetEnvironmentVariable("WMI_STANDIN_DOMAIN", "CORP");
+            try
+            {
+                using (Ui ui = new Ui(dialog =>
+                {
+                    if (!(dialog is FormAdmin))
+                    {
+                        dialog.Close();
+                        return;
+                    }
+                    Ui.Get<TextBox>(dialog, "ctrl_txt_IpAddress").Text = "127.0.0.2";
+                    Ui.Get<TextBox>(dialog, "ctrl_txt_username").Text = "Administrator";
+                    Ui.Get<TextBox>(dialog, "ctrl_txt_password").Text = "s3cret";
+                    Ui.Get<TextBox>(dialog, "ctrl_txt_domain").Text = "CORP";
+                    Ui.Click(dialog, "ctrl_link_verify");
+                    Ui.Click(dialog, "ctrl_btn_ok");
+                }))
+                {
+                    Ui.Click(m_form, "ctrl_btn_account");
+                    Assert.Equal("Successful Connection: Administrator account information for 127.0.0.2 is valid", ui.Dialogs[1]);
+                }
+                Ui.Click(m_form, "ctrl_btn_start");
+                Ui.Click(m_form, "ctrl_btn_stop");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WMI_STANDIN_DOMAIN", null);
+            }
+
+            Assert.Contains("CPU - Connection Success", Output);
+            Assert.DoesNotContain("ERROR", Output);
+        }
+
+        [Fact]
         public void Plot_WithNothingRecorded_SaysSo()
         {
             Ui.Click(m_form, "ctrl_btn_plot");

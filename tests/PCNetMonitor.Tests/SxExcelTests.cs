@@ -79,13 +79,16 @@ namespace PCNetMonitor.Tests
         }
 
         [Fact]
-        public void Stop_WithSaving_AndNoDataFile_SavesAutoSaveXls()
+        public void Stop_WithSaving_AndNoDataFile_SavesTheWorkbookToAutoSaveXls()
         {
+            m_excel.DataFile = Path.Combine(m_dir, "perf.log");
+            File.WriteAllLines(m_excel.DataFile, new string[] { "Address: 127.0.0.2", "Host Time: x", "Time|CPU %", "10:00:00|1.5" });
             string cwd = Directory.GetCurrentDirectory();
             Directory.SetCurrentDirectory(m_dir);
             try
             {
-                Assert.True(m_excel.Start(SxExcel.ExcelStartOptions.BlankDefault));
+                Assert.True(m_excel.Start(SxExcel.ExcelStartOptions.PerfLog));
+                m_excel.DataFile = string.Empty;
                 Assert.True(m_excel.Stop(true, false));
             }
             finally
@@ -93,7 +96,7 @@ namespace PCNetMonitor.Tests
                 Directory.SetCurrentDirectory(cwd);
             }
 
-            Assert.Equal("Book1", File.ReadAllText(Path.Combine(m_dir, "AutoSave.xls")).Trim());
+            Assert.Equal(new string[] { "Time\tCPU %", "10:00:00\t1.5" }, File.ReadAllLines(Path.Combine(m_dir, "AutoSave.xls")));
             Assert.False(m_excel.IsRunning);
         }
 

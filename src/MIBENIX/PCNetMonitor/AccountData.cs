@@ -29,5 +29,18 @@ namespace MIBENIX.PCNetMonitor
             this.Domain     = string.Empty;
             this.Authority  = string.Empty;
         }
+
+        /// <summary>
+        /// The authority of a WMI connection for a domain account: the authority, NTLM when none is
+        /// given, and the domain, such as ntlmdomain:DOMAIN. Null without a domain.
+        /// </summary>
+        public string WmiAuthority()
+        {
+            if (string.IsNullOrEmpty(this.Domain))
+            {
+                return null;
+            }
+            return (string.IsNullOrEmpty(this.Authority) ? "ntlmdomain" : this.Authority) + ":" + this.Domain;
+        }
     }
 }

@@ -137,6 +137,14 @@ namespace MIBENIX.PCNetMonitor
             set;
         }
 
+        // The authority of a domain account, such as ntlmdomain:DOMAIN; null for an account of the
+        // host itself.
+        public string Authority
+        {
+            get;
+            set;
+        }
+
         //===================================================================================
         /// Constructor #1
 		public CPUInfo(string ipAddress)
@@ -217,6 +225,7 @@ namespace MIBENIX.PCNetMonitor
             options = new ConnectionOptions();
             options.Username = m_userName;
             options.Password = m_userPasswd;
+            options.Authority = Authority;
             // The same 30 seconds is shown to the user in the status message below.
             options.Timeout = TimeSpan.FromSeconds(30.0);
 
@@ -244,8 +253,9 @@ namespace MIBENIX.PCNetMonitor
                 strMsg += @"WMI Connection Settings" + "\r\n";
                 strMsg += @"-----------------------" + "\r\n";
                 // m_mgmtScope.Path is read here. If the exception came from the ManagementScope
-                // constructor itself, m_mgmtScope still holds its earlier value.
-                strMsg += string.Format(@"ManagementScope Path = {0}" + "\r\n", m_mgmtScope.Path);
+                // constructor itself, m_mgmtScope still holds its earlier value, or null on the
+                // first connect.
+                strMsg += string.Format(@"ManagementScope Path = {0}" + "\r\n", m_mgmtScope == null ? null : m_mgmtScope.Path);
                 strMsg += string.Format(@"  ImpersonationLevel = {0}" + "\r\n", options.Impersonation);
                 strMsg += string.Format(@"    AuthenticanLevel = {0}" + "\r\n", options.Authentication);
                 strMsg += string.Format(@"    EnablePrivileges = {0}" + "\r\n", options.EnablePrivileges);
@@ -309,6 +319,7 @@ namespace MIBENIX.PCNetMonitor
                 ParentForm.Echo2("   CPU - Connection Failed");
                 return ret;
             }
+            m_GoodRtu = true;
             string strx = " (32-bit)";
             if (Is64bit)
             {
@@ -479,6 +490,7 @@ namespace MIBENIX.PCNetMonitor
             }
 
             object val = regkey.GetValue("Disable Performance");
+            regkey.Close();
             // A DWORD value comes back as int. Any non-zero "Disable Performance" turns the
             // network counters off.
             if (val != null && val is int)
@@ -890,6 +902,7 @@ namespace MIBENIX.PCNetMonitor
                 if (m_mgmtScope == null)
                 {
                     strLNICname.Clear();
+                    nicLog.Close();
                     return null;
                 }
 
@@ -1011,6 +1024,10 @@ namespace MIBENIX.PCNetMonitor
             }
             catch (Exception e)
             {
+                if (nicLog != null)
+                {
+                    nicLog.Close();
+                }
                 strMsg = string.Format("Exception in GetNICnameList:\r\n\r\n{0}", e.ToString());
                 ParentForm.EchoError(strMsg);
                 MessageBox.Show(strMsg, "Program Exception");
@@ -1086,6 +1103,8 @@ namespace MIBENIX.PCNetMonitor
             }
 
             //20080924031943.500000+540
+            // The boot time is the host's local time; the last part is its minutes from UTC.
+            string strOffset = dtStr.Substring(21);
             dtStr = dtStr.Substring(0, 14);
 
             // https://msdn.microsoft.com/en-us/library/ms131044(v=vs.110).aspx
@@ -1096,7 +1115,7 @@ namespace MIBENIX.PCNetMonitor
             try
             {
                 dt = DateTime.ParseExact(dtStr, "yyyyMMddHHmmss", null);
-                ts = dt - DateTime.UtcNow;
+                ts = dt.AddMinutes(-Convert.ToInt32(strOffset)) - DateTime.UtcNow;
             }
             catch (Exception)
             {
@@ -1237,9 +1256,16 @@ namespace MIBENIX.PCNetMonitor
                 m_OSVersionName = eOSVersion.Win2K;
             }
 
-            // IntPtr.Size is the pointer size of this running process: 8 in a 64-bit process, 4 in
-            // a 32-bit one.
-            if (IntPtr.Size == 8)
+            // AddressWidth of the host's processors is 64 on a 64-bit operating system and 32 on a
+            // 32-bit one, whatever this process is.
+            UInt16 uWidth = 32;
+            query = new ObjectQuery("SELECT * FROM Win32_Processor");
+            searcher = new ManagementObjectSearcher(m_mgmtScope, query);
+            foreach (ManagementObject mo in searcher.Get())
+            {
+                uWidth = (UInt16)mo.GetPropertyValue("AddressWidth");
+            }
+            if (uWidth == 64)
             {
                 m_Is64Bit = true;
             }

@@ -397,7 +397,8 @@ namespace MIBENIX.PCNetMonitor
 
         private void SaveAdminData()
         {
-            saveFilePath = String.Format("{0}\\PCNetMonitor_{1}.dat", Directory.GetCurrentDirectory(), strAddress);
+            // An IPv6 address has colons, which a Windows file name cannot hold
+            saveFilePath = String.Format("{0}\\PCNetMonitor_{1}.dat", Directory.GetCurrentDirectory(), strAddress.Replace(':', '-'));
             parentForm.m_adminFile = saveFilePath;
 
             try
@@ -484,6 +485,7 @@ namespace MIBENIX.PCNetMonitor
 
             options.Username = AccountInfo.Username;
             options.Password = AccountInfo.Password;
+            options.Authority = AccountInfo.WmiAuthority();
             options.Timeout = TimeSpan.FromSeconds(30);
 
             Cursor = System.Windows.Forms.Cursors.WaitCursor;

@@ -115,6 +115,7 @@ namespace MIBENIX.PCNetMonitor
             else
             {
                 m_cpuInfo = new CPUInfo(m_pcAddress, m_formAdmin.AccountInfo.Username, m_formAdmin.AccountInfo.Password);
+                m_cpuInfo.Authority = m_formAdmin.AccountInfo.WmiAuthority();
             }
             m_cpuInfo.ParentForm = this;
             m_cpuInfo.LogFilePath = LogDirectory();
@@ -123,7 +124,7 @@ namespace MIBENIX.PCNetMonitor
             int ret = m_cpuInfo.Connect(bLocal, true);
             Cursor = Cursors.Default;
 
-            // 0, -1, -2 and -4 stop here. -3 (no network counters) and -100 add up and go on.
+            // 0, -1, -2 and -4 stop here; -3 (no network counters) goes on without them.
             switch (ret)
             {
                 case 0:
@@ -141,7 +142,7 @@ namespace MIBENIX.PCNetMonitor
             }
             m_bGoodNet = (ret != -3 && ret != -103);
 
-            m_logFile = Path.Combine(LogDirectory(), string.Format("PCNetMonitor_{0}_{1}.log", m_pcAddress, DateTime.Now.ToString("yyyyMMdd_HHmmss")));
+            m_logFile = Path.Combine(LogDirectory(), string.Format("PCNetMonitor_{0}_{1}.log", m_pcAddress.Replace(':', '-'), DateTime.Now.ToString("yyyyMMdd_HHmmss")));
             m_logWriter = new StreamWriter(new FileStream(m_logFile, FileMode.Create, FileAccess.Write, FileShare.ReadWrite));
             m_logWriter.AutoFlush = true;
             m_logWriter.WriteLine(string.Format(CultureInfo.InvariantCulture,

@@ -109,7 +109,7 @@ namespace MIBENIX.PCNetMonitor
                 m_excelApp.Visible = Visible;
                 m_workbooks = m_excelApp.Workbooks;
                 // bStarted is set before a workbook exists, so a later throw still reaches the
-                // catch and returns false. That catch does not call Stop, so IsRunning stays true.
+                // catch and returns false. That catch stops Excel, so no instance is left running.
                 bStarted = true;
 
 
@@ -194,6 +194,7 @@ namespace MIBENIX.PCNetMonitor
             catch (Exception ex)
             {
                 errMsg = ex.ToString();
+                Stop();
                 return false;
             }
         }
@@ -237,7 +238,7 @@ namespace MIBENIX.PCNetMonitor
 
                     // A save failure is recorded in errMsg but does not stop the shutdown below,
                     // so Excel still quits.
-                    m_excelApp.SaveWorkspace(DataFile);
+                    m_workbook.SaveCopyAs(DataFile);
                 }
             }
             catch (Exception ex)
@@ -396,11 +397,11 @@ namespace MIBENIX.PCNetMonitor
                 VbaScriptName = vbaName;
 
                 m_vbaCodeModule.AddFromString(VbaScript);
+                bSuccess = true;
 
                 if (bRunNow)
                 {
-                    // When bRunNow is false, the return value is whatever bSuccess held from the
-                    // last operation, usually the version parse in Start.
+                    // When bRunNow is false, the loaded module is the result.
                     bSuccess = VbaRunModule();
                 }
             }

@@ -138,6 +138,13 @@ namespace Microsoft.Office.Interop.Excel {
         Sheets Worksheets { [DispId(494)] [return: MarshalAs(UnmanagedType.Interface)] get; }
 
         Microsoft.Vbe.Interop.VBProject VBProject { [DispId(1778)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        /// <summary>
+        /// Saves the workbook to the file and leaves the open workbook as it is.
+        /// </summary>
+        [DispId(175)]
+        [LCIDConversion(1)]
+        void SaveCopyAs([In, Optional, MarshalAs(UnmanagedType.Struct)] object Filename);
     }
 
     /// <summary>
