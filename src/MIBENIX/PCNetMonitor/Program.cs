@@ -17,9 +17,9 @@ namespace MIBENIX.PCNetMonitor
             Application.SetCompatibleTextRenderingDefault(false);
 
             // launch main GUI form
-            MainForm1 frmAutoScript = new MainForm1( args );
+            MainForm1 frmMain = new MainForm1( args );
             // Blocks until the main form closes. Command-line arguments are passed to the form.
-            Application.Run(frmAutoScript);
+            Application.Run(frmMain);
         }
     }
 }
