@@ -451,15 +451,15 @@ namespace MIBENIX.PCNetMonitor
                 key.IV = Encoding.ASCII.GetBytes(strIV);
                 ICryptoTransform decryptor = key.CreateDecryptor();
 
-                MemoryStream encrypt_stream = new System.IO.MemoryStream();
-                CryptoStream decrypted_stream = new CryptoStream(encrypt_stream, decryptor, CryptoStreamMode.Write);
-                decrypted_stream.Write(encrypted_data, 0, encrypted_data.Length);
-                decrypted_stream.FlushFinalBlock();
+                MemoryStream out_stream = new System.IO.MemoryStream();
+                CryptoStream decrypt_stream = new CryptoStream(out_stream, decryptor, CryptoStreamMode.Write);
+                decrypt_stream.Write(encrypted_data, 0, encrypted_data.Length);
+                decrypt_stream.FlushFinalBlock();
 
-                encrypt_stream.Flush();
-                encrypt_stream.Position = 0;
+                out_stream.Flush();
+                out_stream.Position = 0;
 
-                AccountInfo = ReadAccountData(encrypt_stream);
+                AccountInfo = ReadAccountData(out_stream);
             }
             catch (Exception e)
             {
