@@ -250,8 +250,6 @@ namespace MIBENIX.PCNetMonitor
             // here and this throws.
             m_excelApp.Quit();
 
-            m_excelApp = null;
-
             // All COM references and the cached state are dropped so the next Start begins from
             // scratch.
             m_excelApp = null;
@@ -421,8 +419,6 @@ namespace MIBENIX.PCNetMonitor
                 errMsg = string.Format("Excel Error: empty VBA macro name for code module\n\nMake sure you set the VbaScriptName property before running");
                 return false;
             }
-
-            object oMissing = System.Reflection.Missing.Value;
 
             try
             {
